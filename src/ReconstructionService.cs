@@ -73,20 +73,14 @@ namespace ReconstructionService
         /// </summary>
         private INativeReconstructionService CreateReconstructionServiceWrapper()
         {
-            bool thisIsTrue = true;
-            bool is64Bit = Environment.Is64BitProcess;
-
-            if (is64Bit)
+            if (Environment.Is64BitProcess)
             {
-                if (is64Bit == thisIsTrue)
-                    return new NativeReconstructionServiceWrapper64();
+                return new NativeReconstructionServiceWrapper64();
             }
             else
             {
                 return new NativeReconstructionServiceWrapper32();
             }
-
-            return null;
         }
 
         protected virtual void Dispose(bool disposing)
